@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class Helper
+{
+    public static void Pause()
+    {
+    }
+}
