@@ -35,9 +35,19 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IBannerAdListen
     public void ShowNonSkipableVideo(System.Action callback , System.Action failCallback= null)
     {
         nonSkipableFinished = callback;
+        nonSkipableFailed = failCallback;
         watchingNonSkipable = true;
         // Each call replaces any callback stored by an earlier call.
-        Appodeal.show(SHOW_TYPE, "rewarded_click");
+        if (!Appodeal.show(SHOW_TYPE, "rewarded_click"))
+            EndNonSkipable(nonSkipableFailed);
+    }
+
+    // Runs the result callback of the ad that ShowNonSkipableVideo showed, once.
+    void EndNonSkipable(System.Action result)
+    {
+        if (!watchingNonSkipable) return;
+        watchingNonSkipable = false;
+        if (result != null) result();
     }
 
     public void ShowInterstitial()
@@ -130,6 +140,7 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IBannerAdListen
 
     public void onInterstitialClosed()
     {
+        EndNonSkipable(nonSkipableFinished);
 
         StartCoroutine(AnimateCoins());
     }
