@@ -166,7 +166,8 @@ public class Game : MonoBehaviour
 
     public void AddCoins()
     {
-        coins += lastChallengeReward;
+        // Reads the saved balance, which an ad's reward may have raised since EndGame.
+        coins = PlayerPrefs.GetInt("coins") + lastChallengeReward;
         lastChallengeReward = 0;
         PlayerPrefs.SetInt("coins", coins);
         PlayerPrefs.Save();

@@ -108,6 +108,11 @@ namespace UnityEngine
 
         public static void Select(GameObject go) { Send(go, "OnDrawGizmosSelected", null); }
 
+        public static void PrintPrefs()
+        {
+            foreach (var pref in PlayerPrefs.values) Console.WriteLine("pref " + pref.Key + " = " + pref.Value);
+        }
+
         /// <summary>Makes the object and its children an asset: out of the scene, a source for Instantiate.</summary>
         public static T Prefab<T>(T component) where T : Component
         {
