@@ -36,11 +36,12 @@ public abstract class GameTest : IDisposable
 
     protected static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
-    protected void Restart()
+    /// <summary>Quits and starts again; returns what the new start printed.</summary>
+    protected string Restart()
     {
         Player.Quit();
         Player.Start();
-        Play("wait 0.1");
+        return Play("wait 0.1");
     }
 
     public void Dispose()
