@@ -22,11 +22,13 @@ public class AdsTests : GameTest
     }
 
     [Theory]
-    [InlineData("call MenuManager BuySandboxLevel 0", "text coinsText: 100 $")]
-    [InlineData("call MenuManager GoToLevel 0", "text coinsText: 100 coins")]
-    public void ClosedAdGrantsCoinsShownOnTheHudThatIsThere(string openScene, string shown)
+    [InlineData("call MenuManager BuySandboxLevel 0", 1, "text coinsText: 100 $")]
+    [InlineData("call MenuManager GoToLevel 0", 128, "text coinsText: 100 coins")]
+    [InlineData("call MenuManager GoToLevel 0", 2, "text coinsText: 100 coins")]
+    public void ClosedAdOrFinishedVideoGrantsCoinsShownOnTheHudThatIsThere(string openScene, int adType, string shown)
     {
-        Play(openScene + "; wait 0.1; call AdvertismentManager ShowInterstitial");
+        Play(openScene + "; wait 0.1");
+        Appodeal.show(adType, "test");
         Assert.Equal(0, PlayerPrefs.GetInt("coins"));
         string printed = Play("wait 1");
         Assert.Contains("anim presentCoins: presentCoins", printed);

@@ -14,7 +14,6 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
@@ -58,8 +57,8 @@ namespace UnityEngine
 
     public struct Color
     {
-        public float r, g, b, a;
-        private string label;
+        private readonly float r, g, b, a;
+        private readonly string label;
         private Color(float r, float g, float b, string label) { this.r = r; this.g = g; this.b = b; a = 1f; this.label = label; }
 
         public static Color green { get { return new Color(0f, 1f, 0f, "green"); } }
@@ -70,7 +69,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Rad2Deg = 57.29578f;
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float value) { return Math.Clamp(value, 0f, 1f); }
         public static int Clamp(int value, int min, int max) { return Math.Clamp(value, min, max); }

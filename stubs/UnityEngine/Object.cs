@@ -101,7 +101,7 @@ namespace UnityEngine
                 AddComponent(t);
         }
 
-        public bool activeInHierarchy { get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
+        internal bool activeInHierarchy { get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
 
         public void SetActive(bool value)
         {

@@ -8,6 +8,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         private static readonly Vector2 gravity = new Vector2(0f, -9.81f);
+        private const float Rad2Deg = 57.29578f;
 
         public bool isKinematic;
         public Vector2 velocity;
@@ -24,7 +25,7 @@ namespace UnityEngine
             if (!isKinematic)
             {
                 velocity += (force + gravity) * dt;
-                angularVelocity += torque * Mathf.Rad2Deg * dt;
+                angularVelocity += torque * Rad2Deg * dt;
                 transform.position += (Vector3)(velocity * dt);
                 rotation += angularVelocity * dt;
             }
@@ -76,7 +77,7 @@ namespace UnityEngine
             foreach (GameObject go in Player.objects)
             {
                 Collider2D c = go.GetComponent<Collider2D>();
-                if (c && c.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && ((Vector2)go.transform.position - point).magnitude <= radius)
+                if (c && c.enabled && go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0 && new Vector2(go.transform.position.x - point.x, go.transform.position.y - point.y).magnitude <= radius)
                     return c;
             }
             return null;

@@ -156,7 +156,9 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 {
-                    if (b.destroyed || !b.enabled || !go.activeInHierarchy || b.started != (method != "Start")) continue;
+                    // Start runs once, before the first of the others.
+                    bool start = method == "Start";
+                    if (b.destroyed || !b.enabled || !go.activeInHierarchy || b.started == start) continue;
                     b.started = true;
                     Call(b, method);
                 }
@@ -278,7 +280,7 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
