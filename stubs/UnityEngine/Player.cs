@@ -153,11 +153,11 @@ namespace UnityEngine
 
         private static void Broadcast(string method)
         {
+            // Start runs once, before the first of the others.
+            bool start = method == "Start";
             foreach (GameObject go in objects.ToArray())
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
                 {
-                    // Start runs once, before the first of the others.
-                    bool start = method == "Start";
                     if (b.destroyed || !b.enabled || !go.activeInHierarchy || b.started == start) continue;
                     b.started = true;
                     Call(b, method);
