@@ -141,8 +141,6 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IBannerAdListen
     public void onInterstitialClosed()
     {
         EndNonSkipable(nonSkipableFinished);
-
-        StartCoroutine(AnimateCoins());
     }
 
     public void onSkippableVideoLoaded()

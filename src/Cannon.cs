@@ -38,6 +38,11 @@ public class Cannon : MonoBehaviour
 	{
 		// The explosion is hidden two seconds after the shot.
 		yield return new WaitForSeconds(2f);
-		explosion.SetActive(false);
+		if( explosion )
+			explosion.SetActive(false);
+	}
+	void OnDestroy ()
+	{
+		Game.OnJump -= Fire;
 	}
 }

@@ -136,8 +136,8 @@ public class Game : MonoBehaviour
 
     /// <summary>
     /// Each call makes a temporary GameObject with its own AudioSource so sounds can overlap. The
-    /// object is destroyed after 1.5 times the clip length. The clip must not be null, because
-    /// clip.length is read.
+    /// object is destroyed after 1.5 times the clip's playing time, its length divided by the
+    /// pitch. The clip must not be null, because clip.length is read.
     /// </summary>
     public void PlaySound(ref AudioClip clip, float volume = 1f, float pitch = 1f)
     {
@@ -146,7 +146,7 @@ public class Game : MonoBehaviour
         audioSource.pitch = pitch;
         audioSource.volume = volume;
         audioSource.PlayOneShot(clip);
-        Destroy(IDK, clip.length * 1.5f);
+        Destroy(IDK, clip.length * 1.5f / pitch);
     }
 
     /// <summary>
@@ -388,7 +388,7 @@ public class Game : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         if (jumpActivated)
         {
-            isInAir = true;
+            isInAir = notAirTimer <= 0f;
 
             for (int i = 0; i < parts.Length; i++)
             {

@@ -76,7 +76,7 @@ public class Game_LM : MonoBehaviour
         audioSource.pitch = pitch;
         audioSource.volume = volume;
         audioSource.PlayOneShot(clip);
-        Destroy(IDK, clip.length * 1.5f);
+        Destroy(IDK, clip.length * 1.5f / pitch);
     }
 
     private void Update()
@@ -180,7 +180,7 @@ public class Game_LM : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         if (jumpActivated)
         {
-            isInAir = true;
+            isInAir = notAirTimer <= 0f;
 
             for (int i = 0; i < parts.Length; i++)
             {

@@ -192,13 +192,18 @@ public class LanguagesManager : MonoBehaviour
 
     private void Start()
     {
-        // Subscribes once per instance and never unsubscribes, so each loaded scene relabels its
+        // Subscribes once per instance, until it is destroyed, so each loaded scene relabels its
         // objects after they exist.
         SceneManager.sceneLoaded += UpdateLanguageOnSceneLoaded;
 
         // On first launch the stored string is empty, matches no language, and the English
         // fallback is chosen.
         SetLanguage(PlayerPrefs.GetString("language"));
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= UpdateLanguageOnSceneLoaded;
     }
 
     private void UpdateLanguageOnSceneLoaded(Scene scene, LoadSceneMode mode)

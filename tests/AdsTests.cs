@@ -19,13 +19,14 @@ public class AdsTests : GameTest
         string printed = "";
         for (int round = 1; round <= 13; round++) printed += Play("call AdvertismentManager ShowInterstitial");
         Assert.Equal(3, printed.Split("log Interstitial opened").Length - 1);
+        Assert.DoesNotContain("presentCoins", Play("wait 1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("coins"));
     }
 
     [Theory]
-    [InlineData("call MenuManager BuySandboxLevel 0", 1, "text coinsText: 100 $")]
+    [InlineData("call MenuManager BuySandboxLevel 0", 2, "text coinsText: 100 $")]
     [InlineData("call MenuManager GoToLevel 0", 128, "text coinsText: 100 coins")]
-    [InlineData("call MenuManager GoToLevel 0", 2, "text coinsText: 100 coins")]
-    public void ClosedAdOrFinishedVideoGrantsCoinsShownOnTheHudThatIsThere(string openScene, int adType, string shown)
+    public void FinishedVideoGrantsCoinsShownOnTheHudThatIsThere(string openScene, int adType, string shown)
     {
         Play(openScene + "; wait 0.1");
         Appodeal.show(adType, "test");

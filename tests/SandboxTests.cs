@@ -1,3 +1,4 @@
+using AppodealAds.Unity.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -131,6 +132,7 @@ public class SandboxTests : GameTest
         Assert.Contains("text coinsText: " + score + " $", printed);
         Assert.Contains("text taskText: Do 2/2 backflips!", printed);
         Assert.Contains("log Interstitial opened", printed);
+        Appodeal.show(2, "video");
 
         printed = Play("wait 2.6");
         Assert.Contains("anim taskAnimator: completeChallengeText", printed);

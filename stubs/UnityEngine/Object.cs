@@ -166,6 +166,7 @@ namespace UnityEngine
         {
             foreach (Transform child in transform.children.ToArray())
                 child.gameObject.DestroyTree();
+            foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().Where(b => b.started).ToArray()) Player.Call(b, "OnDestroy");
             foreach (Component c in components) c.destroyed = true;
             destroyed = true;
             if (transform.parent) transform.parent.children.Remove(transform);
