@@ -27,11 +27,11 @@ public class Challenge
 
         switch (challengeStat)
         {
-            case ChallengeStat.score: SetResult(stats, (statsCalculator) => { return statsCalculator.score; }); break;
-            case ChallengeStat.backflips: SetResult(stats, (statsCalculator) => { return statsCalculator.backflips; }); break;
-            case ChallengeStat.frontflips: SetResult(stats, (statsCalculator) => { return statsCalculator.frontflips; }); break;
+            case ChallengeStat.score: SetResult(stats, (jumpStats) => { return jumpStats.score; }); break;
+            case ChallengeStat.backflips: SetResult(stats, (jumpStats) => { return jumpStats.backflips; }); break;
+            case ChallengeStat.frontflips: SetResult(stats, (jumpStats) => { return jumpStats.frontflips; }); break;
             // Air time is truncated toward zero, so 2.9 counts as 2.
-            case ChallengeStat.airTime: SetResult(stats, (statsCalculator) => { return (int)statsCalculator.airTime; }); break;
+            case ChallengeStat.airTime: SetResult(stats, (jumpStats) => { return (int)jumpStats.airTime; }); break;
 
         }
         SaveChallengeProgress();

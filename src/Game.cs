@@ -141,12 +141,12 @@ public class Game : MonoBehaviour
     /// </summary>
     public void PlaySound(ref AudioClip clip, float volume = 1f, float pitch = 1f)
     {
-        GameObject IDK = new GameObject("sounder", typeof(AudioSource));
-        AudioSource audioSource = IDK.GetComponent<AudioSource>();
+        GameObject sounder = new GameObject("sounder", typeof(AudioSource));
+        AudioSource audioSource = sounder.GetComponent<AudioSource>();
         audioSource.pitch = pitch;
         audioSource.volume = volume;
         audioSource.PlayOneShot(clip);
-        Destroy(IDK, clip.length * 1.5f / pitch);
+        Destroy(sounder, clip.length * 1.5f / pitch);
     }
 
     /// <summary>

@@ -12,11 +12,11 @@ public class MenuStickman : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody2D>();
-        StartCoroutine(start());
+        StartCoroutine(swing());
     }
 
     //анимация раскачивания в меню
-    IEnumerator start()
+    IEnumerator swing()
     {
         // Waits 2.2 seconds, then applies torque each frame for about one second of game time.
         yield return new WaitForSeconds(2.2f);
