@@ -355,7 +355,7 @@ public class Game : MonoBehaviour
             }
             // Total-type challenges keep their progress between rounds. One-jump challenges reset
             // it to zero.
-            if (currentChallenge.challengeType == 0)
+            if (currentChallenge.challengeType == Challenge.ChallengeType.total)
                 currentChallenge.SaveChallengeProgress();
             else
             {
@@ -630,7 +630,7 @@ public class Game : MonoBehaviour
                     StartCoroutine(setNormalGrabJoints());
                     grabJoint.dampingRatio = 1f;
                     grabJoint.frequency = 10f;
-                    grabJoint.connectedAnchor = new Vector2(0, 0);
+                    grabJoint.connectedAnchor = Vector2.zero;
                     grabJoint.anchor = new Vector2(0.86f, 0);
                     grabersJoints[i] = grabJoint;
                 }
@@ -674,8 +674,8 @@ public class Game : MonoBehaviour
         {
             if (grabs[i] != null)
             {
-                grabs[i].transform.localScale = new Vector3(1f, 1f, 1f);
-                grabs[i].transform.localPosition = new Vector3(0, 0, 0);
+                grabs[i].transform.localScale = Vector3.one;
+                grabs[i].transform.localPosition = Vector3.zero;
             }
             if (grabersJoints[i] != null)
             {
