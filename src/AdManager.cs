@@ -67,9 +67,8 @@ public class AdManager : MonoBehaviour, IInterstitialAdListener, IBannerAdListen
         // Coins are only added after this delay. If the object is disabled or destroyed first, the
         // coroutine stops and no reward is granted.
         yield return new WaitForSeconds(1f);
-        int coin;
         // A missing "coins" key reads as 0, so the first reward starts from zero.
-        coin = PlayerPrefs.GetInt("coins");
+        int coin = PlayerPrefs.GetInt("coins");
         coin += present;
         PlayerPrefs.SetInt("coins", coin);
         coins.GetComponent<AudioSource>().Play();

@@ -81,7 +81,7 @@ public class MenuManager : MonoBehaviour
         {
             // A level counts as opened only when its saved flag is exactly 1; a missing key gives
             // 0, so it stays locked.
-            levels[i].opened = PlayerPrefs.GetInt("level" + i, 0) == 1 ? true : false;
+            levels[i].opened = PlayerPrefs.GetInt("level" + i, 0) == 1;
         }
 
         // The first sandbox level is always opened, whatever was saved; this needs levels to hold
