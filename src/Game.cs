@@ -52,10 +52,6 @@ public class Game : MonoBehaviour
     public AudioClip flipSound;
     [HideInInspector]
     public AudioClip windSound;
-    /// <summary>
-    /// Flip counting: checkAirTime accumulates the change in root rotation every 0.1 s into
-    /// flipCounter.z and counts a flip each time it passes ±300 degrees, then resets it to zero.
-    /// </summary>
     [HideInInspector]
     public AudioClip beforeJumpSound;
     [HideInInspector]
@@ -76,6 +72,10 @@ public class Game : MonoBehaviour
     public bool needsJump = true;
     public bool isRunningAllowJump;
     public bool removedKinematics;
+    /// <summary>
+    /// Flip counting: checkAirTime accumulates the change in root rotation every 0.1 s into
+    /// flipCounter.z and counts a flip each time it passes ±300 degrees, then resets it to zero.
+    /// </summary>
     public Vector3 flipCounter;
     public LayerMask airTimeMask;
 
@@ -705,12 +705,12 @@ public class Game : MonoBehaviour
         }
     }
 
-    public void HandlePartCollision(GameObject collider, Collision2D collision)
+    public void HandlePartCollision(GameObject part, Collision2D collision)
     {
         int partNumber = 0;
         for (int i = 0; i < parts.Length; i++)
         {
-            if (parts[i] == collider)
+            if (parts[i] == part)
             {
                 partNumber = i;
                 break;
@@ -719,7 +719,7 @@ public class Game : MonoBehaviour
 
         // Any contact not listed in partNotInteractTags ends the round, and only while the state
         // is still normal. Only part index 8 touching a "touch_plate" counts as a win. If the
-        // collider is not found in parts, the index defaults to 0.
+        // part is not found in parts, the index defaults to 0.
         if (!MatchString(collision.gameObject.tag, partNotInteractTags) && gameState == GameState.normal)
         {
             if (partNumber == 8)
